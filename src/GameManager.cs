@@ -152,7 +152,7 @@ public class GameManager : BFMonoBehaviour2D
         curLevelId = levelId;
 
         isInGame = true;
-        Cursor.visible = false;
+        UnityEngine.Cursor.visible = false;
         // Templates are hidden first, so the clone starts inactive. Its OnEnable then runs on the
         // SetActive below.
         foreach (Level level in levels) level.gameObject.SetActive(false);
@@ -244,7 +244,7 @@ public class GameManager : BFMonoBehaviour2D
         LeanTween.delayedCall(gameObject, 2, gotoMenu);
 
         cursor.HideCursor();
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
 
         curLevel.LevelDone();
     }
@@ -270,7 +270,7 @@ public class GameManager : BFMonoBehaviour2D
     public void StopGame()
     {
         isInGame = false;
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
     }
 
     public void ShowMessage(string text, float delay = 0)

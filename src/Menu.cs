@@ -7,7 +7,7 @@ public class Menu : MonoBehaviour
 	void Start()
 	{
 		Screen.SetResolution (960, 540, false);
-		Cursor.visible = true;
+		UnityEngine.Cursor.visible = true;
 	}
 
 	// Update is called once per frame
