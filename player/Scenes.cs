@@ -116,7 +116,7 @@ public static class Scenes
             var area = Make("Area", level.transform, 1, .5f, 4, 2);
             area.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "frame" };
             area.AddComponent<PolygonCollider2D>().isTrigger = true;
-        area.AddComponent<Area>();
+            area.AddComponent<Area>();
             area.SetActive(false);
             for (int i = 0; i < objectives.Length; i++)
             {

@@ -36,7 +36,7 @@ public class LTDescr
     {
         var total = pingPongs > 0 ? time * 2 * pingPongs : time;
         elapsed = Math.Min(elapsed + dt, total);
-        var p = time > 0 ? elapsed / time : 1;
+        var p = elapsed / time;
         if (pingPongs > 0) p = 1 - Math.Abs(p % 2 - 1);
         apply?.Invoke(ease(p));
         if (elapsed < total) return false;
