@@ -161,7 +161,7 @@ public class GameManager : BFMonoBehaviour2D
         curLevel.gameObject.SetActive(true);
 
         //Init
-        foreach (Transform ch in levels[levelId].transform)
+        foreach (Transform ch in curLevel.transform)
         {
 
             if (ch.GetComponent<Character>())

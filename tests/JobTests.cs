@@ -155,12 +155,13 @@ public class JobTests
     public void UsedKeyShowsAMessageAndFlashesThePlacedPiece()
     {
         Open("Game");
-        var a = Drop(KeyCode.A, 260, 120);
-        Key(KeyCode.A);
-        Assert.Equal("The <b>A</b> already exists!", game.message.text);
+        var s = game.container.Find("Level0(Clone)").Find("S").GetComponent<Character>();
+        Mouse(120, 50);
+        Key(KeyCode.S);
+        Assert.Equal("The <b>S</b> already exists!", game.message.text);
         Assert.Null(Held());
         Frames(17);
-        Assert.Equal(a.config.colorNotValidated.g, ColorOf(a).g, 2);
+        Assert.Equal(s.config.colorNotValidated.g, ColorOf(s).g, 2);
         Frames(150);
         Assert.Equal(1, game.message.color.a);
         Frames(80);
