@@ -26,6 +26,7 @@ public class Character : MonoBehaviour
     public bool isDone = false;
 
     Character snappedWith;
+    bool onObjective;
 
     private void Awake()
     {
@@ -45,6 +46,16 @@ public class Character : MonoBehaviour
 
     private void Start()
     {
+    }
+
+    /// <summary>
+    /// Runs before the step's trigger callbacks, as in Cursor: a step spent in game off every
+    /// objective takes one back from the progress.
+    /// </summary>
+    private void FixedUpdate()
+    {
+        if (!onObjective && curFramesBeforeWin > 0 && gameManager.isInGame) dontCollideWithObjective();
+        onObjective = false;
     }
 
     private void Update()
@@ -263,6 +274,7 @@ public class Character : MonoBehaviour
 
     void collideWithObjective(Character c)
     {
+        onObjective = true;
         curFramesBeforeWin++;
         // Clamped at 120 so the colour ratio below stays within 0..1.
         if (curFramesBeforeWin > numFramesBeforeWin) curFramesBeforeWin = numFramesBeforeWin;

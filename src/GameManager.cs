@@ -222,6 +222,8 @@ public class GameManager : BFMonoBehaviour2D
     {
 
         BFUtils.RemoveAllChildren(container.gameObject);
+        // Drops Win's pending return to the menu.
+        LeanTween.cancel(gameObject);
 
         //clear Characters
         usedCharacters.Clear();
@@ -354,8 +356,9 @@ public class GameManager : BFMonoBehaviour2D
 
     public void DestroyCharacter(Character character)
     {
-        // Removal is by name, so the object's name must still equal its key.
-        DestroyImmediate(character.gameObject);
+        // Removal is by name, so the object's name must still equal its key; it is read before the
+        // object is destroyed.
         usedCharacters.Remove(character.name);
+        DestroyImmediate(character.gameObject);
     }
 }

@@ -180,6 +180,9 @@ public class JobTests
         Assert.False(a.GetComponent<PolygonCollider2D>().isTrigger || a.GetComponent<Rigidbody2D>().isKinematic);
         Assert.True(a.GetComponent<PolygonCollider2D>().enabled);
         Assert.Equal("normal", a.GetComponent<SpriteRenderer>().material.name);
+        game.DestroyCharacter(a);
+        Key(KeyCode.A);
+        Assert.Equal("A", Held().name);
     }
 
     [Fact]
@@ -207,6 +210,12 @@ public class JobTests
         Assert.Equal(.5f, ColorOf(a).r, 1);
         Assert.False(a.isDone);
         Assert.Null(game.container.Find("Feedback(Clone)"));
+        var at = a.transform.position;
+        a.transform.position = new Vector3(2.6f, 1.2f, 0);
+        Frames(30);
+        Assert.True(ColorOf(a).r > .7f);
+        a.transform.position = at;
+        Frames(40);
         Frames(60);
         Assert.True(a.isDone);
         Assert.Equal(a.config.colorValidated, ColorOf(a));
